@@ -17,7 +17,7 @@ public class GameCompleteScript : MonoBehaviour
         // callback, so it is paid only when the report succeeds, and on every such success.
         if (PlayerPrefs.GetInt("CurrentLevel") == 1)
         {
-            Social.ReportProgress("ACHIEVEMENT_ID_PLACEHOLDER", 100.0f, (bool success) => {
+            Social.ReportProgress(GPGSIds.achievement_level_1, 100.0f, (bool success) => {
                 if (success)
                 {
                     PlayerPrefs.SetInt("UserCash", PlayerPrefs.GetInt("UserCash") + 1000);

@@ -76,6 +76,13 @@ public class GameplayScript : MonoBehaviour
         currentTime = LevelTime;
     }
 
+    public void StartButtonClicked()
+    {
+        Time.timeScale = 1f;
+        isGameStarted = true;
+        ShowGameButtons();
+    }
+
     public void HideGameButtons()
     {
         foreach (GameObject go in GameButtons)
@@ -191,7 +198,7 @@ public class GameplayScript : MonoBehaviour
         Debug.Log(cash);
         // The posted score is the player's total cash, not this level's reward. In other modes it
         // is whatever cash already holds.
-        Social.ReportScore (cash, "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {
+        Social.ReportScore (cash, GPGSIds.leaderboard_score, (bool success) => {
             if (success)
             {
                 Debug.Log("Score post Success");

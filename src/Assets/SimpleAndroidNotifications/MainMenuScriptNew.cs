@@ -62,7 +62,7 @@ namespace Assets.SimpleAndroidNotifications
 		{
 			
 			Debug.Log ("learderboard");
-			PlayGamesPlatform.Instance.ShowLeaderboardUI ("LEADERBOARD_ID"); 
+			PlayGamesPlatform.Instance.ShowLeaderboardUI (GPGSIds.leaderboard_score); 
 		}
 
 		public void ShowAchievement ()

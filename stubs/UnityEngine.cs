@@ -148,11 +148,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
 
         public void AddForce(Vector3 force)
         {
-            velocity = velocity + force * (Time.deltaTime / mass);
+            velocity = velocity + force * Time.deltaTime;
         }
     }
 

@@ -147,7 +147,8 @@ public class GameplayScript : MonoBehaviour
     public void ShowAdGameComplete()
     {
         // Invoke counts scaled time, so this 2 s delay only passes while Time.timeScale is above
-        // zero.
+        // zero. The level counts as complete now, so the countdown can't fail it during the delay.
+        isGameComplete = true;
         Invoke("ShowGameComplete", 2);
     }
 

@@ -185,6 +185,18 @@ public class GameTests
         Assert.False(Playing("GPSound") || Shown("LeftButton"));
     }
 
+    [Fact]
+    public void LevelCompletedInTheLastSecondsDoesNotFailDuringTheDelay()
+    {
+        Host.Open("MainMenu");
+        StartLevel(2, "Level1");
+        Host.Wait(59f);
+        Press("GameplayScript.ShowAdGameComplete");
+        Host.Wait(2.1f);
+        Assert.True(Shown("GameCompleteDialog") && !Shown("GameFailDialog"));
+        Assert.False(Playing("LevelFailsound"));
+    }
+
     [Theory]
     [InlineData(2, "Level", "totalLevels", "CurrentLevel", 3, 4)]
     [InlineData(3, "LevelAcrobat", "totalLevelsAcrobat", "CurrentLevelAcrobat", 3, 4)]

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -242,15 +241,13 @@ public class GameplayScript : MonoBehaviour
     {
         // FindObjectOfType returns null when no VehicleNitro exists, so the scene must contain
         // one.
-        var BusController = UnityEngine.Object.FindObjectOfType<VehicleNitro>();
-        BusController.NitroButtonClickedDown1();
+        FindObjectOfType<VehicleNitro>().NitroButtonClickedDown1();
         nitrobuttonsound.Play();
     }
 
     public void NitroButtonClickedUp()
     {
-        var BusController = UnityEngine.Object.FindObjectOfType<VehicleNitro>();
-        BusController.NitroButtonClickedUp1();
+        FindObjectOfType<VehicleNitro>().NitroButtonClickedUp1();
         nitrobuttonsound.Stop();
     }
 

@@ -32,13 +32,13 @@ public class PauseMenuScript : MonoBehaviour
 		isGamePaused = false;
 		// Controls is 1 for steering and 2 for buttons, defaulting to 2. Only the tick marks are
 		// set here; any other stored value leaves them as placed in the scene.
-		int a = PlayerPrefs.GetInt ("Controls", 2);
-		if (a == 1) {
+		int controls = PlayerPrefs.GetInt ("Controls", 2);
+		if (controls == 1) {
 			steeringTick.SetActive (true);
 			buttonsTick.SetActive (false);
 
 		}
-		if (a == 2) {
+		if (controls == 2) {
 			steeringTick.SetActive (false);
 			buttonsTick.SetActive (true);
 

@@ -46,15 +46,15 @@ namespace Assets.SimpleAndroidNotifications
 			});
 			// Launch counter starting at 1: the dialog shows on launches 3, 6, 9 and so on, until
 			// AlreadyRated is 1.
-			int k=PlayerPrefs.GetInt("ShowRateDialog",1);
-			int a=PlayerPrefs.GetInt("AlreadyRated");
-			if (a == 0 && k%3 == 0) {
+			int launchCount=PlayerPrefs.GetInt("ShowRateDialog",1);
+			int alreadyRated=PlayerPrefs.GetInt("AlreadyRated");
+			if (alreadyRated == 0 && launchCount%3 == 0) {
 				ShowRateDialog ();
 			} 
 			// Incremented after the check and saved on every launch, whether or not the dialog was
 			// shown.
-			k++;
-			PlayerPrefs.SetInt ("ShowRateDialog",k);
+			launchCount++;
+			PlayerPrefs.SetInt ("ShowRateDialog",launchCount);
 		}
 
 
